@@ -50,12 +50,12 @@ public class GameUI : EX2D_GUIController
 
 	public void PressPlayercLeft( )
 	{
-
+		GameController.GlobalPressPlayerLeft( );
 	}
 
 	public void PressPlayerRight( )
 	{
-
+		GameController.GlobalPressPlayerRight( );
 	}
 
 	public void PressPause( )

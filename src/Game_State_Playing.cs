@@ -194,6 +194,13 @@ public class Game_State_Playing : State<GameController> {
 	// 更新
 	private void Update()
 	{
+		// ポーズボタンが押されたらポーズメニューを開く
+		if(GameController.GoMenuFlag) {
+			GameController.GoMenuFlag = false;
+			App.UI.GameUI.PressPause();
+			return;
+		}
+
 		GameUpdate();
 		MapUpdate();
 	}

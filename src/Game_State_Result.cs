@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// ゲームリザルト状態クラス: saves a beaten best score and opens the result.
+/// </summary>
+public class Game_State_Result : State<GameController> {
+
+	// 初期化
+	public override void OnEnter()
+	{
+		Owner.StopGameBGM();
+		Owner.StopCountDown();
+
+		if(Owner.Score > CustomSaveData.save_field.highScore)
+		{
+			CustomSaveData.save_field.highScore = Owner.Score;
+			CustomSaveData.save_field.localHighScore = Owner.Score;
+			CustomSaveData.Save();
+		}
+
+		GameController.GameCount++;
+
+		App.UI.Result.Open();
+	}
+}
