@@ -63,10 +63,38 @@ public abstract class GameTest : IDisposable
 		WaitFor(() => State == GameController.STATE.PLAYING);
 	}
 
+	protected static Transform Fielder { get { return Gc.GetPlayer.transform.FindChild("chr_040"); } }
+
+	protected static AudioSource SE { get { return App.Sound.GetComponent<AudioSource>(); } }
+	protected static AudioSource BGM { get { return Engine.All<AudioSource>()[1]; } }
+
+	protected static int Played(string clip) { return SE.OneShots.FindAll(c => c.name == clip).Count; }
+
+	/// <summary>Sets every row of the shot table, such as the kind weights or the danger rate.</summary>
+	protected static void EveryShot(Action<BallShotParam.InnerClass> set)
+	{
+		foreach(BallShotParam.InnerClass row in Gc.BallShotParam.Param) set(row);
+	}
+
 	protected static BallBase FlyingBall()
 	{
 		foreach(BallBase ball in Engine.All<BallBase>()) if(ball.CheckFlying()) return ball;
 		return null;
+	}
+
+	protected static BallBase WaitForBall()
+	{
+		WaitFor(() => FlyingBall() != null);
+		return FlyingBall();
+	}
+
+	/// <summary>Drags the fielder under a ball until it is caught or lands.</summary>
+	protected static int CatchByDrag(BallBase ball)
+	{
+		int frames = 0;
+		for(; frames < 600 && ball.CheckFlying(); frames++) DragToward(ball.GetFallPosition());
+		Engine.Release();
+		return frames;
 	}
 
 	/// <summary>Drags the fielder toward a point on the ground, one frame.</summary>
