@@ -79,8 +79,8 @@ public static class GameScene
 		resultView.ScoreLabel = Make("Score", result, typeof(exSpriteFont)).GetComponent<exSpriteFont>();
 		resultView.ClassLabel = Make("Class", result, typeof(exSpriteFont)).GetComponent<exSpriteFont>();
 		resultView.BestLabel = Make("Best", result, typeof(exSpriteFont)).GetComponent<exSpriteFont>();
-		Button(result, "Retry", result, "OnRetry");
-		Button(result, "Title", result, "OnTitle");
+		Button(result, "Retry", gcObj, "RequestRetry");
+		Button(result, "Title", gcObj, "RequestTitle");
 		Button(result, "Twitter", gcObj, "RequestResultTwitter");
 		Button(result, "LINE", gcObj, "RequestResultLine");
 		Button(result, "GooglePlus", gcObj, "RequestResultGooglePlus");

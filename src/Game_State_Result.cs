@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// ゲームリザルト状態クラス: saves a beaten best score and opens the result.
+/// ゲームリザルト状態クラス: saves a beaten best score and shows the result until it is left.
 /// </summary>
 public class Game_State_Result : State<GameController> {
 
@@ -21,5 +21,11 @@ public class Game_State_Result : State<GameController> {
 		GameController.GameCount++;
 
 		App.UI.Result.Open();
+	}
+
+	// 終了
+	public override void OnExit()
+	{
+		App.UI.Result.Close();
 	}
 }

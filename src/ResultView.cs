@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The result: score, class and best score in its labels; retry or back to the title.
+/// The result: score, class and best score in its labels.
 /// </summary>
 public class ResultView : EX2D_GUIController
 {
@@ -15,17 +15,5 @@ public class ResultView : EX2D_GUIController
 		ScoreLabel.text	= score.ToString("D3");
 		ClassLabel.text	= GameController.Instance.GetClassList(score);
 		BestLabel.text	= CustomSaveData.save_field.highScore.ToString("D3");
-	}
-
-	public void OnRetry()
-	{
-		Close();
-		GameControllerBase.BaseInstance.RequestRetry();
-	}
-
-	public void OnTitle()
-	{
-		Close();
-		GameControllerBase.BaseInstance.RequestTitle();
 	}
 }

@@ -89,7 +89,7 @@ namespace Stubs
 
 		/// <summary>The finger is down at pos until Release.</summary>
 		public static void Touch(Vector3 pos) { Input.SetTouch(pos, true); }
-		public static void Release() { Input.SetTouch(Input.mousePosition, false); }
+		public static void Release() { Input.SetTouch(Input.GetTouch(0).position, false); }
 		/// <summary>The mouse is at pos, its button held or not.</summary>
 		public static void Mouse(Vector3 pos, bool held) { Input.SetMouse(pos, held); }
 		/// <summary>The key is pressed in the next frame.</summary>

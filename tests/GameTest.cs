@@ -18,6 +18,7 @@ public abstract class GameTest : IDisposable
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", m_Prefs);
 		Engine.Clear();
+		GameController.GameCount = 0;
 		UnityEngine.Random.seed = 7;
 		Engine.SetScreen(480, 800);
 	}

@@ -243,8 +243,8 @@ public class JobTests : GameTest
 				WaitFor(() => GameObject.Find("Game/UI/" + view) != null, 1f);
 
 				Click("Game/UI/" + view + "/" + button);
-				Assert.Null(GameObject.Find("Game/UI/" + view));
 				Wait(0.6f);
+				Assert.Null(GameObject.Find("Game/UI/" + view));
 				Assert.Equal(0, Gc.Score);
 				if(button == "Title")
 				{
