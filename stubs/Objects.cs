@@ -55,7 +55,6 @@ namespace UnityEngine
 
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -252,8 +251,6 @@ namespace UnityEngine
 			m_Parent = parent;
 			parent.m_Children.Add(this);
 		}
-
-		public int childCount { get { return m_Children.Count; } }
 
 		/// <summary>Finds a child by name or by a path of names, inactive children included.</summary>
 		public Transform FindChild(string path)

@@ -353,7 +353,6 @@ namespace UnityEngine
 		public void Play() { m_Playing = true; }
 		public void Stop() { m_Playing = false; }
 		public void Pause() { m_Playing = false; }
-		public void PlayOneShot(AudioClip clip) { OneShots.Add(clip); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { OneShots.Add(clip); }
 	}
 
