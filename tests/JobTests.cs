@@ -47,7 +47,7 @@ public class JobTests : GameTest
 	{
 		StartRound();
 		BallBase ball = WaitForBall();
-		Assert.True(Gc.GetBatter.animation["Batting"].time > 0 || Gc.GetBatter.animation.isPlaying);
+		Assert.True(Gc.GetBatter.animation["Batting"].time > 0);
 		Assert.True(Vector3.Distance(ball.GetBallPosition(), Gc.BatterPosition) < 100);
 
 		// The first row pitches to the centre within its Distance of BallPosition.
