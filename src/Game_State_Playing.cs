@@ -109,7 +109,7 @@ public class Game_State_Playing : State<GameController> {
 				m_LineFallDirIndex = -1;
 
 				// 線戻しフラグ計算
-				if(Random.Range(0, 100) <= GameController.Instance.LinePer) {
+				if(Random.Range(0, 100) < GameController.Instance.LinePer) {
 					m_LineFallFlag = true;
 					m_LineFallDirIndex = Random.Range(0, 2);	// 0なら右奥　1なら左奥
 				}
@@ -135,7 +135,7 @@ public class Game_State_Playing : State<GameController> {
 
 			// 一定の確率で危険球を出す
 			if(type == BallBase.TYPE.NORMAL) {
-				if(Random.Range(0, 100) <= m_PrevShotParam.SpecialBallPer) {
+				if(Random.Range(0, 100) < m_PrevShotParam.SpecialBallPer) {
 					type = BallBase.TYPE.DANGER;
 				}
 			}
