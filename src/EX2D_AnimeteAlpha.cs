@@ -44,14 +44,14 @@ public class EX2D_AnimeteAlpha : MonoBehaviour
     private void UpdateSprite()
     {
         // The color is copied, its alpha replaced, and written back; RGB are untouched.
-        Color tmpColor = (Color)m_Sprite.color;
+        Color tmpColor = m_Sprite.color;
         tmpColor.a = m_Alpha;
         m_Sprite.color = tmpColor;
     }
 
     private void UpdateSpriteBorder()
     {
-        Color tmpColor = (Color)m_SpriteBorder.color;
+        Color tmpColor = m_SpriteBorder.color;
         tmpColor.a = m_Alpha;
         m_SpriteBorder.color = tmpColor;
     }

@@ -511,11 +511,11 @@ public class GameController : GameControllerBase
 		{
 			if(ClassList.Param[i].Score >= score)
 			{
-				return App.UI.GetGameMessage((Message.Game_msg)(Message.Game_msg.GAME_CLASS_00 + int.Parse(ClassList.Param[i].ClassName.Replace("CLASS_",""))));
+				return App.UI.GetGameMessage(Message.Game_msg.GAME_CLASS_00 + int.Parse(ClassList.Param[i].ClassName.Replace("CLASS_","")));
 			}
 		}
 		
-		return App.UI.GetGameMessage((Message.Game_msg)(Message.Game_msg.GAME_CLASS_00 + (m_ClassList.Param.Length - 1)));
+		return App.UI.GetGameMessage(Message.Game_msg.GAME_CLASS_00 + (m_ClassList.Param.Length - 1));
 	}
 	
 	/// <summary>
@@ -1178,7 +1178,7 @@ public class GameController : GameControllerBase
 	}
 	public void	SetLimitTimeText(float time)
 	{
-		exSpriteFont i = UINowScore.transform.FindChild("Left/time/NO").GetComponent<exSpriteFont>() as exSpriteFont;
+		exSpriteFont i = UINowScore.transform.FindChild("Left/time/NO").GetComponent<exSpriteFont>();
 		
 		// One second is added so the display rounds up. For example, 59.3 left becomes 60.3 and
 		// shows "60", while 0.4 left shows "01". The display reads "00" only once the time reaches
@@ -1203,7 +1203,7 @@ public class GameController : GameControllerBase
 	}
 	public void	SetBallCountText(int count)
 	{
-		exSpriteFont i = UINowScore.transform.FindChild("Left/UI01/NO").GetComponent<exSpriteFont>() as exSpriteFont;
+		exSpriteFont i = UINowScore.transform.FindChild("Left/UI01/NO").GetComponent<exSpriteFont>();
 		if(i != null)
 		{
 			// Padded to three digits, so 7 shows as "007". A count of 1000 or more simply widens
@@ -1213,7 +1213,7 @@ public class GameController : GameControllerBase
 	}
 	public void	SetBestScoreText(int score)
 	{
-		exSpriteFont i = UIBestScore.transform.FindChild("line02/NO").GetComponent<exSpriteFont>() as exSpriteFont;
+		exSpriteFont i = UIBestScore.transform.FindChild("line02/NO").GetComponent<exSpriteFont>();
 		if(i != null)
 		{
 			i.text = score.ToString("D3");
