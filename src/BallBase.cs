@@ -158,7 +158,7 @@ public class BallBase : MonoBehaviour
 
 		if( m_BallModel != null )
 		{
-			m_BallBase = m_BallModel.gameObject;
+			m_BallBase = m_BallModel;
 			m_BallBaseTrans = m_BallModel.transform;
 		}
 	}

@@ -792,11 +792,9 @@ public class GameController : GameControllerBase
 	/// </summary>
 	public void		CheckBallCatch()
 	{
-		bool	catchRes = false;
-		
-		if(CheckBallCatch(Ball01Buffer) == true) catchRes = true;
-		if(CheckBallCatch(Ball02Buffer) == true) catchRes = true;
-		if(CheckBallCatch(Ball03Buffer) == true) catchRes = true;
+		CheckBallCatch(Ball01Buffer);
+		CheckBallCatch(Ball02Buffer);
+		CheckBallCatch(Ball03Buffer);
 	}
 
 	/// <summary>
