@@ -482,7 +482,7 @@ public class BallBase : MonoBehaviour
 	{
 		float h = 0.0f;
 		float scale = 0.0f;
-		Vector3 orgiVec  = new Vector3(3.0f,1.0f,3.0f);
+		Vector3 origVec  = new Vector3(3.0f,1.0f,3.0f);
 		Vector3 updateVec= new Vector3(3.0f,0.0f,3.0f);
 
 		// The curve parameter is distance covered over total distance; it reaches exactly 1
@@ -518,7 +518,7 @@ public class BallBase : MonoBehaviour
 
 			
 			// Shadow size grows from (3,1,3) at scale 0 to (6,1,6) at scale 1.
-			m_BallShadowTrans.localScale = orgiVec + ( updateVec * scale );
+			m_BallShadowTrans.localScale = origVec + ( updateVec * scale );
 
 			// Alpha falls from 1.0 at scale 0 to 0.3 at scale 1, so a high ball still keeps a
 			// faint shadow.

@@ -616,7 +616,7 @@ public class Player : MonoBehaviour
 	public bool ReqHorizonCatch(BallBase ball)
 	{
 		Vector3 targetPos = Vector3.zero;
-		Vector3 ballPos = Vector3.zero;
+		Vector3 playerPos = Vector3.zero;
 
 		if((IsWalk() && ball != null) == false) {
 			return false;
@@ -642,8 +642,8 @@ public class Player : MonoBehaviour
 
 		// キャッチ方向に向く
 		targetPos = ball.GetBallPosition();
-		ballPos = m_PlayerTrans.position;
-		m_PlayerTrans.rotation = Quaternion.LookRotation(targetPos - ballPos, Vector3.up);
+		playerPos = m_PlayerTrans.position;
+		m_PlayerTrans.rotation = Quaternion.LookRotation(targetPos - playerPos, Vector3.up);
 
 		// ボールロック
 		m_TargetBall.SetLockFlag(true);
