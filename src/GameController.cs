@@ -528,15 +528,15 @@ public class GameController : GameControllerBase
 		kind = BallBase.KIND.FLY;
 		if(pattern == BallBase.PATTERN.CENTER)
 		{
-			kind = (BallBase.KIND)Common.Dice(ballShot.APatternPer, 3);
+			kind = (BallBase.KIND)Common.Dice(ballShot.APatternPer, (int)BallBase.KIND.NUM);
 		}
 		else if(pattern == BallBase.PATTERN.LEFT_RIGHT)
 		{
-			kind = (BallBase.KIND)Common.Dice(ballShot.BPatternPer, 3);
+			kind = (BallBase.KIND)Common.Dice(ballShot.BPatternPer, (int)BallBase.KIND.NUM);
 		}
 		else
 		{
-			kind = (BallBase.KIND)Common.Dice(ballShot.CPatternPer, 3);
+			kind = (BallBase.KIND)Common.Dice(ballShot.CPatternPer, (int)BallBase.KIND.NUM);
 		}
 	}
 
@@ -546,7 +546,7 @@ public class GameController : GameControllerBase
 	/// </summary>
 	public	BallBase.PATTERN	GetBallPattern(int ballCount, ref BallPattern.InnerClass ballPattern, ref BallShotParam.InnerClass ballShot, ref BallBase.KIND kind, ref BallBase.LOCAL_TYPE localType)
 	{
-		const int dicePattern = 3;
+		const int dicePattern = (int)BallBase.PATTERN.NUM;
 		
 		BallBase.PATTERN res = BallBase.PATTERN.NONE;
 		
