@@ -17,10 +17,10 @@ public static class Property
 	////////////////////////////////////////////////
 
 	//! DEVELOPMENTのURL
-	public static string DEVELOPMENT_API_URL = "https://stg.game-api.example/";
+	public static string DEVELOPMENT_API_URL = "http://stg.game-api.example/";
 
 	//! PRODUCTIONのURL
-	public static string PRODUCTION_API_URL = "https://game-api.example/";
+	public static string PRODUCTION_API_URL = "http://game-api.example/";
 	
 	////////////////////////////////////////////////
 	/// MASTER管理
